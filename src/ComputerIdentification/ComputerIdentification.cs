@@ -73,7 +73,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
             ); 
         }
     }
-    public class DotNetVersion     {
+    public class DotNetSetupVersion     {
     #region METHODS
         /// <summary>
         /// Returns one string per installed framework found under the NDP key: "{Version}sp{SP}"
@@ -144,6 +144,24 @@ namespace RemoteConnectSetup.ComputerIdentification {
             return versions;
         }
     #endregion
+    }
+
+    public class NetworkInterface {
+        public string MacAddress { get; set; } = String.Empty;
+
+        public string IpAddress { get; set; } = String.Empty;
+
+        public string IpSubnet { get; set; } = String.Empty;
+
+        public string Caption { get; set; } = String.Empty;
+
+        public string Description { get; set; } = String.Empty;
+    }
+
+    public class WinFirewallProfile {
+        public string ProfileName { get; set; } = String.Empty;
+
+        public int Enabled { get; set; } = 0;
     }
 
     public class SecurityProduct     {

@@ -356,7 +356,7 @@ namespace RemoteConnectSetup.ComputerIdentification
             List<string> retVal = new List<string>();
             // Opens the registry key for the .NET Framework entry. 
             using (RegistryKey ndpKey =
-                RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "").OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\")) {
+                Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\")) {
                 if (ndpKey == null) {
                     retVal.Add("Unknown");
                 } else {

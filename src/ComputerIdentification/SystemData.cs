@@ -198,8 +198,8 @@ namespace RemoteConnectSetup.ComputerIdentification {
 
                 // Cat 5
                 try {
-                    int size = int.Parse(RootVolumeSize);
-                    if (size != 0 & size == int.Parse(other.RootVolumeSize)) {
+                    long size = long.Parse(RootVolumeSize);
+                    if (size != 0 & size == long.Parse(other.RootVolumeSize)) {
                         r.IncWeak("RootVolumeSize");
                     }
                 } catch (Exception ex) {
@@ -771,6 +771,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
                     RootVolumeSerialID = moDisk.Properties["VolumeSerialNumber"].Value.ToString().Trim();
                 }
                 PropertyData sz = moDisk.Properties["Size"];
+                RootVolumeSize = sz.Value.ToString().Trim();
 
             } catch (Exception ex) {
                 LogException("Grabbing Volume Info", ref ex);
