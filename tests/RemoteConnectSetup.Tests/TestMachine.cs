@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32;
 using Xunit;
@@ -30,6 +31,20 @@ namespace RemoteConnectSetup.Tests {
         public static void Set(string key, string name, object value) {
             using (RegistryKey k = Registry.LocalMachine.CreateSubKey(key)) {
                 k.SetValue(name, value);
+            }
+        }
+
+        /// <summary>Runs the program, built beside the tests, under Mono; gives its exit code.</summary>
+        public static int RunProgram(out string output) {
+            ProcessStartInfo start = new ProcessStartInfo("mono", "RemoteConnectSetup.exe") {
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            using (Process program = Process.Start(start)) {
+                output = program.StandardOutput.ReadToEnd();
+                program.WaitForExit();
+                return program.ExitCode;
             }
         }
     }

@@ -7,6 +7,48 @@ namespace RemoteConnectSetup.VELMETIA.Services.RemoteConnect {
     using System.ComponentModel;
 
     /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.9037.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Web.Services.WebServiceBindingAttribute(Name="RemoteConnectGatewaySoap", Namespace="http://remoteconnect.example/")]
+    public partial class RemoteConnectGateway : System.Web.Services.Protocols.SoapHttpClientProtocol {
+        
+        private System.Threading.SendOrPostCallback RetrieveSessionInformationOperationCompleted;
+        
+        /// <remarks/>
+        public RemoteConnectGateway() {
+            this.Url = global::RemoteConnectSetup.Properties.Settings.Default.RemoteConnectSetup_VELMETIA_Services_RemoteConnect_RemoteConnectGateway;
+        }
+        
+        /// <remarks/>
+        public event RetrieveSessionInformationCompletedEventHandler RetrieveSessionInformationCompleted;
+        
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://remoteconnect.example/RetrieveSessionInformation", RequestNamespace="http://remoteconnect.example/", ResponseNamespace="http://remoteconnect.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public SessionInformation RetrieveSessionInformation(RegisteredClient client) {
+            object[] results = this.Invoke("RetrieveSessionInformation", new object[] {
+                        client});
+            return ((SessionInformation)(results[0]));
+        }
+        
+        /// <remarks/>
+        public void RetrieveSessionInformationAsync(RegisteredClient client) {
+            if ((this.RetrieveSessionInformationOperationCompleted == null)) {
+                this.RetrieveSessionInformationOperationCompleted = new System.Threading.SendOrPostCallback(this.OnRetrieveSessionInformationOperationCompleted);
+            }
+            this.InvokeAsync("RetrieveSessionInformation", new object[] {
+                        client}, this.RetrieveSessionInformationOperationCompleted, null);
+        }
+        
+        private void OnRetrieveSessionInformationOperationCompleted(object arg) {
+            if ((this.RetrieveSessionInformationCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.RetrieveSessionInformationCompleted(this, new RetrieveSessionInformationCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
+    }
+    
+    /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.9037.0")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -186,4 +228,8 @@ namespace RemoteConnectSetup.VELMETIA.Services.RemoteConnect {
             }
         }
     }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.9037.0")]
+    public delegate void RetrieveSessionInformationCompletedEventHandler(object sender, RetrieveSessionInformationCompletedEventArgs e);
 }
