@@ -70,7 +70,7 @@ namespace RemoteConnectSetup.Tests {
 
             gateway.RetrieveSessionInformationAsync(new RegisteredClient { Pid = RemoteServicesFixture.Pid });
             Assert.Same(completed.Task, await Task.WhenAny(completed.Task, Task.Delay(10000)));
-            SessionInformation session = completed.Task.Result.Result;
+            SessionInformation session = (await completed.Task).Result;
 
             Assert.Equal("rdsh01.remoteconnect.example", session.ServerAddress);
             Assert.Equal("rdgw.remoteconnect.example", session.GatewayAddress);
