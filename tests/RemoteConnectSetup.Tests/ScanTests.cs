@@ -41,11 +41,11 @@ namespace RemoteConnectSetup.Tests {
         public void ScanWithoutWmiIsAnError() {
             Environment.SetEnvironmentVariable("WMI_REPOSITORY", null);
 
-            SystemData system = new SystemData(true) { StrictXml = true };
+            SystemData system = new SystemData(true);
 
             Assert.True(system.HasError);
             Assert.Null(system.ComputerName);
-            Assert.Equal(string.Empty, system.toXmlString());
+            Assert.Empty(system.SecurityProducts);
         }
     }
 }
