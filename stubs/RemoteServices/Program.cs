@@ -108,6 +108,11 @@ namespace RemoteServices {
         private const string Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         private const string Namespace = "http://remoteconnect.example/";
 
+        // XmlSerializer built with an XmlRootAttribute is not cached by the framework: build each once.
+        private static readonly XmlSerializer ClientReader = Serializer(typeof(RegisteredClient), "client");
+        private static readonly XmlSerializer SessionReader = Serializer(typeof(SessionInformation), "SessionInformation");
+        private static readonly XmlSerializer ResultWriter = Serializer(typeof(SessionInformation), "RetrieveSessionInformationResult");
+
         private readonly XElement registeredClients;
         private readonly HttpListener listener = new HttpListener();
 
@@ -149,10 +154,10 @@ namespace RemoteServices {
             string fault = "The request is not RetrieveSessionInformation.";
             SessionInformation session = null;
             if (client != null) {
-                RegisteredClient registered = (RegisteredClient)Serializer(typeof(RegisteredClient), "client").Deserialize(client.CreateReader());
+                RegisteredClient registered = (RegisteredClient)ClientReader.Deserialize(client.CreateReader());
                 XElement found = registeredClients.Elements("Client").FirstOrDefault(c => (string)c.Attribute("Pid") == registered.Pid);
                 if (found != null) {
-                    session = (SessionInformation)Serializer(typeof(SessionInformation), "SessionInformation").Deserialize(found.Elements().First().CreateReader());
+                    session = (SessionInformation)SessionReader.Deserialize(found.Elements().First().CreateReader());
                 } else {
                     fault = string.Format("No client is registered under the PID {0}.", registered.Pid);
                 }
@@ -165,7 +170,7 @@ namespace RemoteServices {
                 w.WriteStartElement("soap", "Body", Soap);
                 if (session != null) {
                     w.WriteStartElement("RetrieveSessionInformationResponse", Namespace);
-                    Serializer(typeof(SessionInformation), "RetrieveSessionInformationResult").Serialize(w, session);
+                    ResultWriter.Serialize(w, session);
                     w.WriteEndElement();
                 } else {
                     w.WriteStartElement("soap", "Fault", Soap);
