@@ -23,6 +23,8 @@ namespace System.Management {
     }
 
     public class ManagementScope {
+        internal const string DefaultPath = @"root\cimv2";
+
         private readonly string path;
         private XElement ns;
 
@@ -76,7 +78,7 @@ namespace System.Management {
             this.query = query;
         }
 
-        public ManagementObjectSearcher(ObjectQuery query) : this(new ManagementScope(@"root\cimv2", new ConnectionOptions()), query) { }
+        public ManagementObjectSearcher(ObjectQuery query) : this(new ManagementScope(ManagementScope.DefaultPath, new ConnectionOptions()), query) { }
 
         public ManagementBaseObject[] Get() {
             Match m = Wql.Match(query.QueryString);
@@ -132,8 +134,9 @@ namespace System.Management {
             if (!m.Success) {
                 throw new ManagementException(string.Format("Invalid object path {0}.", path));
             }
-            ManagementBaseObject found = new ManagementObjectSearcher(new ObjectQuery(string.Format(
-                "SELECT * FROM {0} WHERE {1} = '{2}'", m.Groups["class"].Value, m.Groups["key"].Value, m.Groups["value"].Value))).Get().FirstOrDefault();
+            ManagementBaseObject found = new ManagementScope(ManagementScope.DefaultPath, new ConnectionOptions())
+                .Instances(m.Groups["class"].Value)
+                .FirstOrDefault(o => o.Matches(m.Groups["key"].Value, m.Groups["value"].Value));
             if (found == null) {
                 throw new ManagementException(string.Format("Not found: {0}.", path));
             }
