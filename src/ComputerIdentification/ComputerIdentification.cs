@@ -127,10 +127,13 @@ namespace RemoteConnectSetup.ComputerIdentification {
                                             versions.Add(string.Format("{0}-{1}", version, subKeyName.ToLower()));
                                         }
                                     }
+                                    subKey.Close();
                                 }
+                                versionKey.Close();
                             } else {
                                 // Versioned keys were already handled above; their subkeys are not
                                 // scanned.
+                                versionKey.Close();
                                 continue;
                             }
                         }                     

@@ -149,7 +149,7 @@ namespace RemoteConnectSetup.ComputerIdentification
                     return false;
             }
 
-            Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\.NETFramework\Policy\v1.0");
+            Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\.NETFramework\Policy\v1.0")?.Close();
             string version = Convert.ToString(Registry.GetValue(
                 @"HKEY_LOCAL_MACHINE\Software\Microsoft\Updates\Microsoft .NET Framework 1.1\SP1",
                 "Version", ""));
@@ -348,8 +348,8 @@ namespace RemoteConnectSetup.ComputerIdentification
         }
 
         /// <summary>
-        /// Lists one entry per subkey under NDP, mapped through its Release value. A missing NDP
-        /// key yields the single entry "Unknown".
+        /// Lists one entry per subkey under NDP, mapped through the Release value of its Full
+        /// subkey. A missing NDP key yields the single entry "Unknown".
         /// </summary>
         public static List<string> GetVersionFromRegistry()
         {
@@ -362,12 +362,13 @@ namespace RemoteConnectSetup.ComputerIdentification
                 } else {
                     string[] versions = ndpKey.GetSubKeyNames();
                     for (int i = 0, n = versions.Length; i < n; i++) {
-                        // Opens each version subkey. 
-                        RegistryKey currentKey = ndpKey.OpenSubKey(versions[i]);
-                        // A subkey without a Release value gives null, Convert.ToInt32(null) is 0,
-                        // and the entry becomes the "No 4.5 or later version detected" text. That
-                        // text is not blank, so it is still added to the list.
-                        string currentKeyValue = CheckFor45DotVersion(Convert.ToInt32(currentKey.GetValue("Release")));
+                        // Opens each version's Full subkey, which holds Release from 4.5 on.
+                        RegistryKey currentKey = ndpKey.OpenSubKey(versions[i] + @"\Full");
+                        // A version without a Full subkey or a Release value gives null,
+                        // Convert.ToInt32(null) is 0, and the entry becomes the "No 4.5 or later
+                        // version detected" text. That text is not blank, so it is still added.
+                        string currentKeyValue = CheckFor45DotVersion(Convert.ToInt32(currentKey?.GetValue("Release")));
+                        currentKey?.Close();
                         if (!string.IsNullOrWhiteSpace(currentKeyValue)) {
                             retVal.Add(currentKeyValue);
                         }

@@ -578,7 +578,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
                 foreach (ManagementBaseObject mo in mosCS.Get()) {
                     // Manufacturer is kept only when something remains after scrubbing, so a value
                     // made only of blanks, underscores or bars never overwrites an earlier one.
-                    if (mo["manufacturer"] != null & !string.IsNullOrEmpty(mo["manufacturer"].ToString().Trim(scrubChars))) {
+                    if (mo["manufacturer"] != null && !string.IsNullOrEmpty(mo["manufacturer"].ToString().Trim(scrubChars))) {
                         ComputerManufacturer = mo["manufacturer"].ToString().Trim(scrubChars);
                     }
                     if (mo["model"] != null) {
@@ -633,7 +633,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
                     }
                     // BIOS serials that are "0" after scrubbing, or the literal placeholder text,
                     // are ignored so they never act as a strong identifier.
-                    if (mo["SerialNumber"] != null & string.Compare(mo["SerialNumber"].ToString().Trim(scrubChars), "0", false) != 0 & !mo["SerialNumber"].ToString().Trim().Equals("To Be Filled By O.E.M.")) {
+                    if (mo["SerialNumber"] != null && string.Compare(mo["SerialNumber"].ToString().Trim(scrubChars), "0", false) != 0 & !mo["SerialNumber"].ToString().Trim().Equals("To Be Filled By O.E.M.")) {
                         BiosSerial = mo["SerialNumber"].ToString().Trim();
                     }
                 }
@@ -740,6 +740,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
                 RegistryKey regIe = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Internet Explorer");
                 if (regIe is object) {
                     MsieVersion = Conversions.ToString(regIe.GetValue("Version"));
+                    regIe.Close();
                 }
                 RegistryKey regIProxy = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings");
                 // The proxy is recorded only when ProxyEnable is exactly 1, and it is read from
@@ -747,6 +748,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
                 if (regIProxy is object && Conversions.ToInteger(regIProxy.GetValue("ProxyEnable", 0)) == 1) {
                     MsieProxy = Conversions.ToString(regIProxy.GetValue("ProxyServer", string.Empty));
                 }
+                regIProxy?.Close();
             } catch (Exception ex) {
                 LogException("Grabbing IE Info", ref ex);
             }
@@ -835,12 +837,14 @@ namespace RemoteConnectSetup.ComputerIdentification {
                             if (regFwP is object) {
                                 int enabled = Conversions.ToInteger(regFwP.GetValue("EnableFirewall", 0));
                                 fp.Add(new WinFirewallProfile() { ProfileName = p, Enabled = enabled });
+                                regFwP.Close();
                             }
                         } catch (Exception ex) {
                             LogException(string.Format("Grabbing WindowsFirewall Status for {0}.", p), ref ex);
                         }
                     }
                     listWindowsFirewallState = fp;
+                    regFw.Close();
                 }
 
             } catch (Exception ex) {

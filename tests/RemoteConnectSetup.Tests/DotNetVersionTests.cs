@@ -13,7 +13,7 @@ namespace RemoteConnectSetup.Tests {
         [Fact]
         public void DetectsInstalledFramework() {
             TestMachine.Set(Ndp + @"v4\Full", "Install", 1);
-            TestMachine.Set(Ndp + "v4", "Release", 378675);
+            TestMachine.Set(Ndp + @"v4\Full", "Release", 378675);
             string message;
 
             Assert.True(DotNetVersion.CheckDotNet4_0Plus(out message));

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using RemoteConnectSetup.ComputerIdentification;
 using Xunit;
 
@@ -12,7 +14,7 @@ namespace RemoteConnectSetup.Tests {
         [Fact]
         public void ScanReadsWmiAndRegistry() {
             TestMachine.Set(@"SOFTWARE\Microsoft\Internet Explorer", "Version", "11.1790.19041.0");
-            TestMachine.Set(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4", "Release", 528040);
+            TestMachine.Set(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full", "Release", 528040);
             string policy = @"SYSTEM\ControlSet001\Services\SharedAccess\Parameters\FirewallPolicy\";
             TestMachine.Set(policy + "DomainProfile", "EnableFirewall", 1);
             TestMachine.Set(policy + "StandardProfile", "EnableFirewall", 0);
@@ -35,6 +37,34 @@ namespace RemoteConnectSetup.Tests {
             Assert.Equal("11.1790.19041.0", system.MsieVersion);
             Assert.Equal(new[] { "4.6" }, system.MsNetVersions);
             Assert.Equal(new[] { "DomainProfile:1", "StandardProfile:0" }, system.WindowsFirewallState.Select(p => p.ProfileName + ":" + p.Enabled));
+        }
+
+        [Fact]
+        public void ScanWithoutManufacturerOrBiosSerialReadsTheRest() {
+            XDocument repository = XDocument.Load(TestMachine.Repository);
+            repository.Descendants("instance").Single(i => (string)i.Attribute("class") == "Win32_ComputerSystem")
+                .Elements().First(p => (string)p.Attribute("name") == "Manufacturer").Remove();
+            repository.Descendants("property").Single(p => p.Value == "CZC8417XYZ").Remove();
+            string file = Path.Combine(Path.GetTempPath(), "rcs-repository-" + Guid.NewGuid().ToString("N") + ".xml");
+            repository.Save(file);
+            Environment.SetEnvironmentVariable("WMI_REPOSITORY", file);
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
+
+            SystemData system;
+            try {
+                system = new SystemData(true);
+            } finally {
+                Console.SetOut(console);
+                File.Delete(file);
+            }
+
+            Assert.Null(system.ComputerManufacturer);
+            Assert.Equal("ExampleDesk 400 G5", system.ComputerModel);
+            Assert.Equal("17037930496", system.TotalPhysicalMemory);
+            Assert.Null(system.BiosSerial);
+            Assert.DoesNotContain("occurred while Grabbing BIOS Info", log.ToString());
         }
 
         [Fact]
