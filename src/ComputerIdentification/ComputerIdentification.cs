@@ -9,7 +9,6 @@ using System.ServiceProcess;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
-using Microsoft.VisualBasic.CompilerServices;
 namespace RemoteConnectSetup.ComputerIdentification {
     public class DisplayData {
         #region PROPERTIES
@@ -92,13 +91,13 @@ namespace RemoteConnectSetup.ComputerIdentification {
                             string install = versionKey.GetValue("Install", "").ToString();
                             // A top-level entry is listed only when Install is exactly "1" and SP
                             // is present; entries without an SP value are skipped here.
-                            if (Operators.CompareString(install, "", false) != 0 && Operators.CompareString(sp, "", false) != 0 && Operators.CompareString(install, "1", false) == 0)
+                            if (!string.IsNullOrEmpty(install) && !string.IsNullOrEmpty(sp) && install == "1")
                             {
                                 versions.Add(string.Format("{0}sp{1}", version, sp));
                             }
                             // Keys with no Version value (such as v4) keep their data in profile
                             // subkeys, so those are read instead.
-                            if (Operators.CompareString(version, "", false) == 0)
+                            if (string.IsNullOrEmpty(version))
                             {
                                 string[] subKeyNames = versionKey.GetSubKeyNames();
                                 for (int j = 0; j < subKeyNames.Length; j++)
@@ -109,20 +108,20 @@ namespace RemoteConnectSetup.ComputerIdentification {
                                     // The SP of the previous subkey or of the parent is carried
                                     // over when this subkey has no Version, so a later entry can
                                     // show an SP it does not own.
-                                    if (Operators.CompareString(version, "", false) != 0)
+                                    if (!string.IsNullOrEmpty(version))
                                     {
                                         sp = subKey.GetValue("SP", "").ToString();
                                     }
                                     install = subKey.GetValue("Install", "").ToString();
-                                    if (Operators.CompareString(install, "", false) != 0)
+                                    if (!string.IsNullOrEmpty(install))
                                     {
                                         // Install must be "1"; the SP suffix is added only when an
                                         // SP value is known.
-                                        if (Operators.CompareString(sp, "", false) != 0 && Operators.CompareString(install, "1", false) == 0)
+                                        if (!string.IsNullOrEmpty(sp) && install == "1")
                                         {
                                             versions.Add(string.Format("{0}sp{1}-{2}", version, sp, subKeyName.ToLower()));
                                         }
-                                        else if (Operators.CompareString(install, "1", false) == 0)
+                                        else if (install == "1")
                                         {
                                             versions.Add(string.Format("{0}-{1}", version, subKeyName.ToLower()));
                                         }

@@ -12,7 +12,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Management;
 using Microsoft.Win32;
-using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace RemoteConnectSetup.ComputerIdentification {
@@ -1407,13 +1406,13 @@ namespace RemoteConnectSetup.ComputerIdentification {
         protected static string CleanString(string s) {
             var cleaned = s;
             for (int i = 0; i <= 0x8; i += 1) {
-                cleaned = cleaned.Replace(Strings.Chr(i).ToString(), "").Replace(string.Format("&#x{0};", i.ToString("x")), "").Replace(string.Format("&#x{0};", i.ToString("X")), "");
+                cleaned = cleaned.Replace(((char)i).ToString(), "").Replace(string.Format("&#x{0};", i.ToString("x")), "").Replace(string.Format("&#x{0};", i.ToString("X")), "");
             }
             for (int i = 11; i <= 12; i += 1) {
-                cleaned = cleaned.Replace(Strings.Chr(i).ToString(), "").Replace(string.Format("&#x{0};", i.ToString("x")), "").Replace(string.Format("&#x{0};", i.ToString("X")), "");
+                cleaned = cleaned.Replace(((char)i).ToString(), "").Replace(string.Format("&#x{0};", i.ToString("x")), "").Replace(string.Format("&#x{0};", i.ToString("X")), "");
             }
             for (int i = 14; i <= 0x1F; i += 1) {
-                cleaned = cleaned.Replace(Strings.Chr(i).ToString(), "").Replace(string.Format("&#x{0};", i.ToString("x")), "").Replace(string.Format("&#x{0};", i.ToString("X")), "");
+                cleaned = cleaned.Replace(((char)i).ToString(), "").Replace(string.Format("&#x{0};", i.ToString("x")), "").Replace(string.Format("&#x{0};", i.ToString("X")), "");
             }
             return cleaned;
         }
