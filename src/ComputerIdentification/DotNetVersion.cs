@@ -382,7 +382,7 @@ namespace RemoteConnectSetup.ComputerIdentification
             // The bounds come from SystemData.MsNetVersionValues, so the switch cases follow the
             // order of that array. The return values and messages of these checks are not added to
             // retVal.
-            for (int i = RemoteConnectSetup.ComputerIdentification.SystemData.MsNetVersionValues.GetLowerBound(0), n = RemoteConnectSetup.ComputerIdentification.SystemData.MsNetVersionValues.GetUpperBound(0); i < n; i++) {
+            for (int i = SystemData.MsNetVersionValues.GetLowerBound(0), n = SystemData.MsNetVersionValues.GetUpperBound(0); i < n; i++) {
 
                 string errmsg;
                 switch (i) {

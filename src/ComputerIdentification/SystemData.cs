@@ -78,8 +78,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
         /// <summary>
         /// Compares this profile against other; fields that are empty on this side are skipped, so
         /// the result depends on which profile is the receiver. Returns null when an unexpected
-        /// exception escapes, for example when other.MacAddresses is null. other is passed by ref
-        /// because its DisplayInformation may be replaced.
+        /// exception escapes, for example when other.MacAddresses is null.
         /// </summary>
         public ValidatorResult Compare(ref SystemData other) {
             ValidatorResult r = new ValidatorResult();
@@ -169,9 +168,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
 
                 // Cat 5
                 DisplayData otherDisplay = other.DisplayInformation;
-                bool displayMatches = DisplayInformation.EqualsStrict(ref otherDisplay);
-                other.DisplayInformation = otherDisplay;
-                if (displayMatches) {
+                if (DisplayInformation.EqualsStrict(ref otherDisplay)) {
                     r.IncWeak("DisplayInformation");
                 }
 
@@ -218,8 +215,8 @@ namespace RemoteConnectSetup.ComputerIdentification {
         /// </summary>
         public bool EqualsSystem(SystemData other) {
             try {
-                ValidatorResult n = Compare(ref other);
-                return (n.Strong >= StrongMatches & n.Invalid == false);
+                ValidatorResult result = Compare(ref other);
+                return (result.Strong >= StrongMatches & result.Invalid == false);
             } catch (Exception ex) {
                 LogException("Validating  strong identifiers", ref ex);
                 return false;
@@ -783,34 +780,28 @@ namespace RemoteConnectSetup.ComputerIdentification {
             } catch (Exception ex) {
                 LogException("Grabbing .NET Info", ref ex);
             }
-            ICollection<SecurityProduct> nullableTemp;
             LogMessage("Grabbing SecurityCenter Products.");
             List<SecurityProduct> s = new List<SecurityProduct>();
+            // AddSecurityProducts takes an ICollection by ref; products is s seen as one, so the
+            // products from all three namespaces accumulate in s.
+            ICollection<SecurityProduct> products = s;
             LogMessage("Grabbing AntiVirus Info.");
             try {
-                // nullableTemp carries the same list through each ref call, so products from all
-                // three namespaces accumulate in s.
-                nullableTemp = s;
-                AddSecurityProducts(ref mosAntiVirus, ref nullableTemp, SecurityProduct.SECURITY_PRODUCT_NAMESPACE.ANTIVIRUS);
-                s = (List<SecurityProduct>)nullableTemp;
+                AddSecurityProducts(ref mosAntiVirus, ref products, SecurityProduct.SECURITY_PRODUCT_NAMESPACE.ANTIVIRUS);
             } catch (Exception ex) {
                 LogException("Grabbing AntiVirus Info", ref ex);
             }
 
             LogMessage("Grabbing AntiSpyware Info.");
             try {
-                nullableTemp = s;
-                AddSecurityProducts(ref mosAntiSpyware, ref nullableTemp, SecurityProduct.SECURITY_PRODUCT_NAMESPACE.ANTISPYWARE);
-                s = (List<SecurityProduct>)nullableTemp;
+                AddSecurityProducts(ref mosAntiSpyware, ref products, SecurityProduct.SECURITY_PRODUCT_NAMESPACE.ANTISPYWARE);
             } catch (Exception ex) {
                 LogException("Grabbing AntiSpyware Info", ref ex);
             }
 
             LogMessage("Grabbing Firewall Info.");
             try {
-                nullableTemp = s;
-                AddSecurityProducts(ref mosFirewall, ref nullableTemp, SecurityProduct.SECURITY_PRODUCT_NAMESPACE.FIREWALL);
-                s = (List<SecurityProduct>)nullableTemp;
+                AddSecurityProducts(ref mosFirewall, ref products, SecurityProduct.SECURITY_PRODUCT_NAMESPACE.FIREWALL);
             } catch (Exception ex) {
                 LogException("Grabbing Firewall Info", ref ex);
             }
@@ -822,7 +813,7 @@ namespace RemoteConnectSetup.ComputerIdentification {
                 // Only the DomainProfile and StandardProfile values under ControlSet001 are read.
                 // Missing profile keys are skipped, and a missing EnableFirewall value is recorded
                 // as 0.
-                RegistryKey regFw = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\ControlSet001\Services\SharedAccess\Parameters\FirewallPolicy");
+                RegistryKey regFw = Registry.LocalMachine.OpenSubKey(@"SYSTEM\ControlSet001\Services\SharedAccess\Parameters\FirewallPolicy");
                 string[] profiles = new string[2]
                 {
                     "DomainProfile",
