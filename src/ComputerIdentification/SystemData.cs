@@ -907,10 +907,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
 
         private string strBiosManufacturer;
 
-        /// '''<summary>
-        /// '''System BIOS Manufacturer
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// System BIOS Manufacturer
+        /// </summary>
         public string BiosManufacturer {
             get {
                 return strBiosManufacturer;
@@ -921,10 +920,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strBiosSerial;
 
-        /// '''<summary>
-        /// '''System BIOS Serial Number
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// System BIOS Serial Number
+        /// </summary>
         public string BiosSerial {
             get {
                 return strBiosSerial;
@@ -935,10 +933,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strComputerIdentificationVersion;
 
-        /// '''<summary>
-        /// '''The assembly version of the software used to detect this system.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// The assembly version of the software used to detect this system.
+        /// </summary>
         public string ComputerIdentificationVersion {
             get {
                 return strComputerIdentificationVersion;
@@ -949,10 +946,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strComputerManufacturer;
 
-        /// '''<summary>
-        /// '''Computer Manufacturer
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Computer Manufacturer
+        /// </summary>
         public string ComputerManufacturer {
             get {
                 return strComputerManufacturer;
@@ -963,10 +959,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strComputerModel;
 
-        /// '''<summary>
-        /// '''Computer Hardware Model
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Computer Hardware Model
+        /// </summary>
         public string ComputerModel {
             get {
                 return strComputerModel;
@@ -977,10 +972,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strComputerName;
 
-        /// '''<summary>
-        /// '''Windows computer name
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Windows computer name
+        /// </summary>
         public string ComputerName {
             get {
                 return strComputerName;
@@ -991,10 +985,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strDiskSerialNumber;
 
-        /// '''<summary>
-        /// '''Physical disk serial number.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Physical disk serial number.
+        /// </summary>
         public string DiskSerialNumber {
             get {
                 return strDiskSerialNumber;
@@ -1024,10 +1017,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private List<string> listMacAddresses;
 
-        /// '''<summary>
-        /// '''Hardware MAC Addresses of the active network adapters.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Hardware MAC Addresses of the active network adapters.
+        /// </summary>
         public string[] MacAddresses {
             // Array properties return a copy, so changing the returned array does not change the
             // profile.
@@ -1057,10 +1049,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strMsieVersion;
 
-        /// '''<summary>
-        /// '''Internet Explorer Version
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Internet Explorer Version
+        /// </summary>
         public string MsieVersion {
             get {
                 return strMsieVersion;
@@ -1071,10 +1062,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strMsNetVersion;
 
-        /// '''<summary>
-        /// '''Installed version of Windows .NET Framework.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Installed version of Windows .NET Framework.
+        /// </summary>
         public string MsNetVersion {
             get {
                 return strMsNetVersion;
@@ -1089,10 +1079,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         /// </summary>
         public static String[] MsNetVersionValues = new String[5] { "1.1.4322", "2.0.50727", "3.0", "3.5", "4.0" };
 
-        /// '''<summary>
-        /// '''Microsoft .NET Framework versions
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Microsoft .NET Framework versions
+        /// </summary>
         public string[] MsNetVersions {
             get {
                 if (listMsNetVersions is object) {
@@ -1120,10 +1109,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strProcessorID;
 
-        /// '''<summary>
-        /// '''System CPU ID. Used to determine if current system has been copied or ported.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// System CPU ID. Used to determine if current system has been copied or ported.
+        /// </summary>
         public string ProcessorID {
             get {
                 return strProcessorID;
@@ -1134,10 +1122,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strProcessorLabel;
 
-        /// '''<summary>
-        /// '''System CPU Label
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// System CPU Label
+        /// </summary>
         public string ProcessorLabel {
             get {
                 return strProcessorLabel;
@@ -1148,10 +1135,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strProcessorUniqueID;
 
-        /// '''<summary>
-        /// '''System CPU Unique ID. Used to determine if current system has been copied or ported.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// System CPU Unique ID. Used to determine if current system has been copied or ported.
+        /// </summary>
         public string ProcessorUniqueID {
             get {
                 return strProcessorUniqueID;
@@ -1162,10 +1148,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strRemoteConnectVersion;
 
-        /// '''<summary>
-        /// '''RemoteConnect Version
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// RemoteConnect Version
+        /// </summary>
         public string RemoteConnectVersion {
             get {
                 return strRemoteConnectVersion;
@@ -1176,10 +1161,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strRootVolumeSerialID;
 
-        /// '''<summary>
-        /// '''Windows Volume Serial Number.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Windows Volume Serial Number.
+        /// </summary>
         public string RootVolumeSerialID {
             get {
                 return strRootVolumeSerialID;
@@ -1190,10 +1174,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strRootVolumeSize;
 
-        /// '''<summary>
-        /// '''Total size (in bytes) of Volume.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Total size (in bytes) of Volume.
+        /// </summary>
         public string RootVolumeSize {
             get {
                 return strRootVolumeSize;
@@ -1217,10 +1200,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strServicePackMajor;
 
-        /// '''<summary>
-        /// '''Windows Service Pack Major Revision.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Windows Service Pack Major Revision.
+        /// </summary>
         public string ServicePackMajor {
             get {
                 return strServicePackMajor;
@@ -1231,10 +1213,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strServicePackMinor;
 
-        /// '''<summary>
-        /// '''Windows Service Pack Minor Revision.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Windows Service Pack Minor Revision.
+        /// </summary>
         public string ServicePackMinor {
             get {
                 return strServicePackMinor;
@@ -1245,10 +1226,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private bool boolStrictXml = false;
 
-        /// '''<summary>
-        /// '''Strict XML means that XML serialization is disallowed when an error occurred.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Strict XML means that XML serialization is disallowed when an error occurred.
+        /// </summary>
         [XmlIgnore]
         public bool StrictXml {
             get {
@@ -1261,10 +1241,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         private bool boolLegacySecurityCenter;
         private string strSystemType;
 
-        /// '''<summary>
-        /// '''Type of System. Weak indicator.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Type of System. Weak indicator.
+        /// </summary>
         public string SystemType {
             get {
                 return strSystemType;
@@ -1275,10 +1254,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strTotalPhysicalMemory;
 
-        /// '''<summary>
-        /// '''Total amount of Physical RAM reported by ComputerSystem WMI. Indicator.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Total amount of Physical RAM reported by ComputerSystem WMI. Indicator.
+        /// </summary>
         public string TotalPhysicalMemory {
             get {
                 return strTotalPhysicalMemory;
@@ -1289,10 +1267,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strUUID;
 
-        /// '''<summary>
-        /// '''Universally Unique Identifier supplied by BIOS. Could be empty or default. Indicator.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Universally Unique Identifier supplied by BIOS. Could be empty or default. Indicator.
+        /// </summary>
         public string UUID {
             get {
                 return strUUID;
@@ -1303,10 +1280,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strWindowsCaption;
 
-        /// '''<summary>
-        /// '''Windows OS Caption
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Windows OS Caption
+        /// </summary>
         public string WindowsCaption {
             get {
                 return strWindowsCaption;
@@ -1330,10 +1306,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strWindowsInstallDate;
 
-        /// '''<summary>
-        /// '''Date of Windows (OS) installation.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Date of Windows (OS) installation.
+        /// </summary>
         public string WindowsInstallDate {
             get {
                 return strWindowsInstallDate;
@@ -1344,10 +1319,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strWindowsSerialNumber;
 
-        /// '''<summary>
-        /// '''Windows NT Serial Number. Often not unique over networked VM, nearlly-identical machines, or windows resinstall. Not always avaiable.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Windows NT Serial Number. Often not unique over networked VM, nearlly-identical machines, or windows resinstall. Not always avaiable.
+        /// </summary>
         public string WindowsSerialNumber {
             get {
                 return strWindowsSerialNumber;
@@ -1358,10 +1332,9 @@ namespace RemoteConnectSetup.ComputerIdentification {
         }
         private string strWindowsVersion;
 
-        /// '''<summary>
-        /// '''Windows NT Version.
-        /// '''</summary>
-        /// '''
+        /// <summary>
+        /// Windows NT Version.
+        /// </summary>
         public string WindowsVersion {
             get {
                 return strWindowsVersion;
